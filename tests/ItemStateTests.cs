@@ -59,6 +59,13 @@ namespace Moe_Dun.Game
             Assert.True(enemy.IsNull);
             Assert.True(player.EXP > 0);
 
+            //命中の杖は狙った敵を幻に包む
+            items[1].Reset((int)ItemData.ItemName.MissStick);
+            items[1].PlusNumber = 1;
+            enemy.Reset(CharacterState.CharacterType.Enemy, (int)EnemyData.EnemyName.Goblin);
+            items[1].UseAction(ref check, enemy);
+            Assert.Equal(CharacterState.AbnormalType.Miss, enemy.Abnormal);
+
             //回数切れの杖と本
             Assert.Contains("回数切れ", items[1].UseAction(ref check, enemy));
             items[0].PlusNumber = 0;

@@ -176,7 +176,7 @@ namespace Moe_Dun.Game {
     			return abnormalLimitTurn;
     		}
     		set {
-    			value = GetParameterExtenta(value, 0, playerMaxLV);
+    			value = GetParameterExtenta(value, 0, MaxTurnLimit);
     			if (value == 0) Abnormal = AbnormalType.Not;
     			abnormalLimitTurn = value;
     		}

@@ -317,6 +317,7 @@ namespace Moe_Dun.Game
                     case ItemData.ItemName.ParalysisStick: message += SetAbnormal(target, CharacterState.AbnormalType.Paralysis, "を麻痺させた"); break;
                     case ItemData.ItemName.SkillForgetStick: message += SetAbnormal(target, CharacterState.AbnormalType.SkillForget, "の技を封印した"); break;
                     case ItemData.ItemName.SleepStick: message += SetAbnormal(target, CharacterState.AbnormalType.Sleep, "を眠らせた"); break;
+                    case ItemData.ItemName.MissStick: message += SetAbnormal(target, CharacterState.AbnormalType.Miss, "を幻に包んだ"); break;
                     case ItemData.ItemName.DeleteStick: if (!target.IsNull) message += CharacterState.Player.DefeatChara(target); break;
                 }
 

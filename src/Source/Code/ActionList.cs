@@ -680,7 +680,7 @@ namespace Moe_Dun.Game
                             case 1: if( PlayerSetAbnormal(CharacterState.AbnormalType.OneTurnStop, 2) )
                                     text += "あなたは動けない\n";
                                 break;
-                            case 2: if( PlayerSetAbnormal(CharacterState.AbnormalType.OneTurnStop, 10) )
+                            case 2: if( PlayerSetAbnormal(CharacterState.AbnormalType.Confusion, 10) )
                                     text += "あなたは混乱した\n";
                                 break;
                         }
@@ -813,7 +813,7 @@ namespace Moe_Dun.Game
                                     text += "あなたは動けない\n";
                                 break;
                             case 2:
-                                if (PlayerSetAbnormal(CharacterState.AbnormalType.OneTurnStop, 10))
+                                if (PlayerSetAbnormal(CharacterState.AbnormalType.Confusion, 10))
                                     text += "あなたは混乱した\n";
                                 break;
                             case 3:
@@ -964,6 +964,7 @@ namespace Moe_Dun.Game
             if (player.Abnormal != abnormal)
             {
                 player.Abnormal = abnormal;
+                if (player.Abnormal != abnormal) return false;
                 player.AbnormalLimitTurn = turn;
                 return true;
             }
@@ -1029,7 +1030,7 @@ namespace Moe_Dun.Game
                     itemCount += 1;
 
             item = ItemState.List[Program.Random.Next (0, itemCount)];
-            if (!CharacterState.Player.Ring.IsItemStealGuard)
+            if (!item.IsNull && !CharacterState.Player.Ring.IsItemStealGuard)
             {
                 if (!item.IsEquip)
                 {
@@ -1059,7 +1060,7 @@ namespace Moe_Dun.Game
                     itemCount += 1;
 
             item = ItemState.List[Program.Random.Next (0, itemCount)];
-            if (!CharacterState.Player.Ring.IsItemStealGuard)
+            if (!item.IsNull && !CharacterState.Player.Ring.IsItemStealGuard)
             {
                 text += item.Name + "を盗まれた\n";
                 ItemState.ItemDelete (item);
