@@ -176,7 +176,7 @@ namespace Moe_Dun.Game {
     			return abnormalLimitTurn;
     		}
     		set {
-    			value = GetParameterExtenta(value, 0, MaxTurnLimit);
+    			value = GetParameterInRange(value, 0, MaxTurnLimit);
     			if (value == 0) Abnormal = AbnormalType.Not;
     			abnormalLimitTurn = value;
     		}
@@ -292,20 +292,20 @@ namespace Moe_Dun.Game {
 		/// <param name="enemy">倒した敵の情報</param>
 		internal string PlusEXP(CharacterState enemy)
 		{
-			string messae = "あなたは" + enemy.EXP + "の経験値を得た\n";
+			string message = "あなたは" + enemy.EXP + "の経験値を得た\n";
 			EXP += enemy.EXP;
 			if (EXP >= Next && !IsMaxLV) {
 				int hpUpNumber = HPUpNumber;
 				int powUpNumber = PowerUpNumber;
 				EXP = 0;
-				messae += "レベルが上がった\n";
-				messae += "最大HPが" + hpUpNumber + "上がった　";
-				messae += "力が" + powUpNumber + "上がった";
+				message += "レベルが上がった\n";
+				message += "最大HPが" + hpUpNumber + "上がった　";
+				message += "力が" + powUpNumber + "上がった";
 				LV++;
 				MaxHP += hpUpNumber;
 				Power += powUpNumber;
 			}
-			return messae;
+			return message;
 		}
 		
 		internal void UseAbnormalGuardItemReset()
@@ -320,7 +320,7 @@ namespace Moe_Dun.Game {
     			return lv;
     		}
     		set {
-    			lv = GetParameterExtenta(value, 1, playerMaxLV);
+    			lv = GetParameterInRange(value, playerMinLV, playerMaxLV);
     		}
     	}
     	
@@ -329,7 +329,7 @@ namespace Moe_Dun.Game {
     			return maxHP;
     		}
     		set {
-    			maxHP = GetParameterExtenta(value, 1f, maxPower);
+    			maxHP = GetParameterInRange(value, 1f, maxPower);
     		}
     	}
     	
@@ -338,7 +338,7 @@ namespace Moe_Dun.Game {
     			return nowHP;
     		}
     		set {
-    			nowHP = GetParameterExtenta(value, 0f, MaxHP);
+    			nowHP = GetParameterInRange(value, 0f, MaxHP);
     		}
     	}
     	
@@ -347,7 +347,7 @@ namespace Moe_Dun.Game {
     			return power;
     		}
     		set {
-    			power = GetParameterExtenta(value, 0, maxPower);
+    			power = GetParameterInRange(value, 0, maxPower);
     		}
     	}
     	
@@ -356,14 +356,14 @@ namespace Moe_Dun.Game {
     			return exp;
     		}
     		set {
-    			exp = GetParameterExtenta(value, 0, 50000);
+    			exp = GetParameterInRange(value, 0, 50000);
     		}
     	}
 		
 		/// <summary>
 		/// 値を最小値と最大値の範囲に収める
 		/// </summary>
-		T GetParameterExtenta<T>(T value, T min, T max) where T : IComparable
+		T GetParameterInRange<T>(T value, T min, T max) where T : IComparable
 		{
 			if (value.CompareTo(min) < 0) value = min;
 			else if (value.CompareTo(max) > 0) value = max;
@@ -381,9 +381,9 @@ namespace Moe_Dun.Game {
 		/// </summary>
 		internal int RealPower {
 			get {
-				int seigen = Power + Ring.AddPower;
-				if (seigen > maxPower) seigen = maxPower;
-				return seigen;
+				int realPower = Power + Ring.AddPower;
+				if (realPower > maxPower) realPower = maxPower;
+				return realPower;
 			}
 		}
 		
@@ -501,7 +501,7 @@ namespace Moe_Dun.Game {
 				return floorCount;
 			}
 			set {
-				floorCount = GetParameterExtenta(value, minFloor, maxFloor);
+				floorCount = GetParameterInRange(value, minFloor, maxFloor);
 			}
 		}
 		
@@ -513,7 +513,7 @@ namespace Moe_Dun.Game {
 				return turnLimit;
 			}
 			set {
-				turnLimit = GetParameterExtenta(value, 0, MaxTurnLimit);
+				turnLimit = GetParameterInRange(value, 0, MaxTurnLimit);
 			}
 		}
 	internal bool IsFindStairs;
