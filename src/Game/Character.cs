@@ -72,7 +72,7 @@ namespace Moe_Dun.Game {
 		
 		internal EnemyData.EnemyName EnemyIDName {
 			get {
-				return (EnemyData.EnemyName)Enum.ToObject(typeof(EnemyData.EnemyName), ID);
+				return (EnemyData.EnemyName)ID;
 			}
 		}
 		

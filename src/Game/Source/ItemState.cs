@@ -27,7 +27,7 @@ namespace Moe_Dun.Game
         /// <summary>
         /// このアイテムが持つ列挙型のIDを返す
         /// </summary>
-        internal ItemData.ItemName IDName { get { return (ItemData.ItemName)Enum.ToObject(typeof(ItemData.ItemName), ID); } }
+        internal ItemData.ItemName IDName { get { return (ItemData.ItemName)ID; } }
         /// <summary>
         /// アイテムの種類
         /// </summary>
@@ -283,8 +283,6 @@ namespace Moe_Dun.Game
             //プラス値の回数分使える
             if (PlusNumber > 0)
             {
-                ReadOnlyCollection<CharacterState> enemys = CharacterState.EnemyArray;
-
                 switch (IDName)
                 {
                     case ItemData.ItemName.NormalBook: message += "あなた「・・・なんも書かれとらん」"; break;
