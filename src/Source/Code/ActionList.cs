@@ -446,7 +446,6 @@ namespace Moe_Dun.Game
         string EnemyAttackPatternSelectFrom00To09 (CharacterState enemy)
         {
             var rand = Program.Random;
-            var player = CharacterState.Player;
 
             string text = "";
             switch (enemy.EnemyIDName)
@@ -522,7 +521,6 @@ namespace Moe_Dun.Game
         string EnemyAttackPatternSelectFrom10To19 (CharacterState enemy)
         {
             var rand = Program.Random;
-            var player = CharacterState.Player;
 
             string text = "";
             switch (enemy.EnemyIDName)
@@ -645,7 +643,6 @@ namespace Moe_Dun.Game
         string EnemyAttackPatternSelectFrom20To29 (CharacterState enemy)
         {
             var rand = Program.Random;
-            var player = CharacterState.Player;
 
             string text = "";
             switch (enemy.EnemyIDName)
@@ -1096,7 +1093,6 @@ namespace Moe_Dun.Game
         /// <returns></returns>
         string EnemyHealSkillNo0 (CharacterState enemy)
         {
-            var enemies = CharacterState.EnemyArray;
             string text = "";
             enemy.NowHP = enemy.MaxHP;
             text = enemy.Name + "は祈りをささげた\n" +
@@ -1395,7 +1391,6 @@ namespace Moe_Dun.Game
         void StopAndHealCommandAction ()
         {
             CharacterState player = CharacterState.Player;
-            float damage = player.MaxHP - player.RealHP;
             string text = "";
 
             if (!IsEnemyCheck ())
