@@ -274,9 +274,9 @@ namespace Moe_Dun.Game
             var enemies = CharacterState.EnemyArray;
             var items = ItemState.List;
 
-            CharacterState.Player.Reset (CharacterState.CharacterType.Player, -1);
+            CharacterState.Player.Reset (CharacterState.CharacterType.Player);
             for (int i = 0; i < enemies.Count; i++)
-                enemies[i].Reset (CharacterState.CharacterType.Enemy, -1);
+                enemies[i].Reset (CharacterState.CharacterType.Enemy);
             for (int i = 0; i < items.Length; i++)
                 items[i].Reset ();
 
@@ -789,7 +789,7 @@ namespace Moe_Dun.Game
                     {
                         text = enemy.Name + "は爆発した\n" + "あなたのHPが1になった";
                         player.NowHP = 1;
-                        enemy.Reset (CharacterState.CharacterType.Enemy, -1);
+                        enemy.Reset (CharacterState.CharacterType.Enemy);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -1158,7 +1158,7 @@ namespace Moe_Dun.Game
             if (nullPlace.Count > 0)
             {
                 int index = nullPlace[Program.Random.Next (0, nullPlace.Count)];
-                enemies[index].Reset (CharacterState.CharacterType.Enemy, enemyID.GetHashCode ());
+                enemies[index].Reset (CharacterState.CharacterType.Enemy, (int)enemyID);
                 enemies[index].EXP = 0;
                 return enemies[index].Name + "が現れた\n";
             }
@@ -1325,7 +1325,7 @@ namespace Moe_Dun.Game
                                 text += enemies[i].Name + "は攻撃してきた！あなたは" + damage + "のダメージを受けた！\n";
                                 break;
                         }
-                    enemies[i].Reset (CharacterState.CharacterType.Enemy, -1);
+                    enemies[i].Reset (CharacterState.CharacterType.Enemy);
                 }
             }
             else
@@ -1363,7 +1363,7 @@ namespace Moe_Dun.Game
                     if (targetEnemy.IsDead)
                     {
                         text += player.DefeatChara (targetEnemy);
-                        targetEnemy.Reset (CharacterState.CharacterType.Enemy, -1);
+                        targetEnemy.Reset (CharacterState.CharacterType.Enemy);
                     }
                     else
                     {
@@ -1438,7 +1438,7 @@ namespace Moe_Dun.Game
 
                 player.IsFindStairs = false;
                 player.FloorCount += 1;
-                player.TurnLimit = 1000;
+                player.TurnLimit = CharacterState.MaxTurnLimit;
                 player.UseAbnormalGuardItemReset ();
                 scene.MessageBoard.Text = player.FloorCount + "階に進みました\n" + "アイテムをいくつか拾いました";
                 DisplayUpdata ();
