@@ -32,7 +32,7 @@ namespace Moe_Dun.Game
             ItemCommandEventSet ();
             PlayerCommandEventSet ();
 
-            DisplayUpdata ();
+            DisplayUpdate ();
 
         }
 
@@ -137,13 +137,13 @@ namespace Moe_Dun.Game
         /// <summary>
         /// 色々見栄え更新
         /// </summary>
-        void DisplayUpdata ()
+        void DisplayUpdate ()
         {
             var enemies = CharacterState.EnemyArray;
             CharacterState player = CharacterState.Player;
 
-            PlayerStateViewUpdata ();
-            ItemListUpdata ();
+            PlayerStateViewUpdate ();
+            ItemListUpdate ();
 
             if (!player.IsDead)
             {
@@ -197,7 +197,7 @@ namespace Moe_Dun.Game
         /// <summary>
         /// プレイヤーの状態を表示
         /// </summary>
-        void PlayerStateViewUpdata ()
+        void PlayerStateViewUpdate ()
         {
             CharacterState player = CharacterState.Player;
             string text = "";
@@ -247,7 +247,7 @@ namespace Moe_Dun.Game
         /// <summary>
         /// アイテムリストの更新
         /// </summary>
-        void ItemListUpdata ()
+        void ItemListUpdate ()
         {
             var itemArray = ItemState.List;
             var itemList = scene.ItemList.Items;
@@ -285,7 +285,7 @@ namespace Moe_Dun.Game
                 MessageBox.Show ("データを保存できませんでした", "エラー", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
-            DisplayUpdata ();
+            DisplayUpdate ();
         }
 
 
@@ -299,7 +299,7 @@ namespace Moe_Dun.Game
             player.TurnLimit -= 1;
             player.AbnormalLimitTurn -= 1;
             player.NowHP += player.AutoHealNumber;
-            DisplayUpdata ();
+            DisplayUpdate ();
 
             if (!CharacterState.EnemyArray.All (enemy => enemy.IsNull))
             {
@@ -320,7 +320,7 @@ namespace Moe_Dun.Game
                             player.AbnormalLimitTurn -= 1;
                             player.NowHP += player.AutoHealNumber;
                         }
-                        DisplayUpdata ();
+                        DisplayUpdate ();
                         scene.MessageBoard.Text += "あなたはしばらく動けなかった";
                         break;
                 }
@@ -365,7 +365,7 @@ namespace Moe_Dun.Game
                 }
             }
 
-            DisplayUpdata ();
+            DisplayUpdate ();
 
         }
 
@@ -1283,7 +1283,7 @@ namespace Moe_Dun.Game
                     player.NowHP += player.AutoHealNumber;
                     scene.MessageBoard.Text += "敵が現れた";
                     EncounterEnemies ();
-                    DisplayUpdata ();
+                    DisplayUpdate ();
                 }
                 else
                 {//次の階に行く階段を見つけた時
@@ -1418,7 +1418,7 @@ namespace Moe_Dun.Game
                 text = "敵がいます\n回復する余裕はありません！";
 
             scene.MessageBoard.Text = text;
-            DisplayUpdata ();
+            DisplayUpdate ();
         }
         /// <summary>
         /// 「次へ進む」
@@ -1441,7 +1441,7 @@ namespace Moe_Dun.Game
                 player.TurnLimit = CharacterState.MaxTurnLimit;
                 player.UseAbnormalGuardItemReset ();
                 scene.MessageBoard.Text = player.FloorCount + "階に進みました\n" + "アイテムをいくつか拾いました";
-                DisplayUpdata ();
+                DisplayUpdate ();
             }
             else
                 scene.MessageBoard.Text = "階段が近くにありません";
@@ -1530,7 +1530,7 @@ namespace Moe_Dun.Game
             if (CheckItemListSelect ())
             {
                 scene.MessageBoard.Text = GetItemListSelectItem().EquipAction();
-                DisplayUpdata ();
+                DisplayUpdate ();
             }
         }
         /// <summary>
@@ -1541,7 +1541,7 @@ namespace Moe_Dun.Game
             if (CheckItemListSelect ())
             {
                 scene.MessageBoard.Text = GetItemListSelectItem().RemoveAction();
-                DisplayUpdata ();
+                DisplayUpdate ();
             }
         }
 
