@@ -427,11 +427,11 @@ namespace Moe_Dun.Game
         {
             string text = "";
             if (enemy.ID < 13)
-                text = EnemyAttackPatternSelectFrom00To09 (enemy);
+                text = EnemyAttackPatternSelectChapter1 (enemy);
             else if (enemy.ID < 29)
-                text = EnemyAttackPatternSelectFrom10To19 (enemy);
+                text = EnemyAttackPatternSelectChapter2 (enemy);
             else if (enemy.ID < 43)
-                text = EnemyAttackPatternSelectFrom20To29 (enemy);
+                text = EnemyAttackPatternSelectChapter3 (enemy);
             else
                 text = EnemyAttackPatternSelectEndless (enemy);
 
@@ -443,7 +443,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string EnemyAttackPatternSelectFrom00To09 (CharacterState enemy)
+        string EnemyAttackPatternSelectChapter1 (CharacterState enemy)
         {
             var rand = Program.Random;
 
@@ -518,7 +518,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string EnemyAttackPatternSelectFrom10To19 (CharacterState enemy)
+        string EnemyAttackPatternSelectChapter2 (CharacterState enemy)
         {
             var rand = Program.Random;
 
@@ -640,7 +640,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string EnemyAttackPatternSelectFrom20To29 (CharacterState enemy)
+        string EnemyAttackPatternSelectChapter3 (CharacterState enemy)
         {
             var rand = Program.Random;
 
