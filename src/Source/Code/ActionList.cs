@@ -528,7 +528,7 @@ namespace Moe_Dun.Game
                 case EnemyData.EnemyName.Thirf:
                     if (rand.Next (0, 101) < 40)
                     {
-                        text = ItemStealNo0 (enemy);
+                        text = ItemStealUnequipped (enemy);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -563,7 +563,7 @@ namespace Moe_Dun.Game
                 case EnemyData.EnemyName.Sharman:
                     if (rand.Next (0, 101) < 50)
                     {
-                        text = EnemyHealSkillNo0 (enemy);
+                        text = EnemyHealSkillSelf (enemy);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -592,7 +592,7 @@ namespace Moe_Dun.Game
                     if (rand.Next (0, 101) < 30)
                     {
                         text = enemy.Name + "は別々に行動し始めた\n";
-                        text += CallEnemyNo0 (EnemyData.EnemyName.Idol);
+                        text += CallEnemy (EnemyData.EnemyName.Idol);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -650,7 +650,7 @@ namespace Moe_Dun.Game
                 case EnemyData.EnemyName.MediumThirf:
                     if (rand.Next (0, 101) < 40)
                     {
-                        text = ItemStealNo1 (enemy);
+                        text = ItemStealAny (enemy);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -660,7 +660,7 @@ namespace Moe_Dun.Game
                     if (rand.Next (0, 101) < 30)
                     {
                         text = enemy.Name + "は仲間を呼んだ\n";
-                        text += CallEnemyNo0 (EnemyData.EnemyName.YankeeGirl);
+                        text += CallEnemy (EnemyData.EnemyName.YankeeGirl);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -689,7 +689,7 @@ namespace Moe_Dun.Game
                 case EnemyData.EnemyName.Angel:
                     if (rand.Next (0, 101) < 50)
                     {
-                        text = EnemyHealSkillNo1 (enemy);
+                        text = EnemyHealSkillOne (enemy);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -725,7 +725,7 @@ namespace Moe_Dun.Game
                     if (rand.Next (0, 101) < 30)
                     {
                         text = enemy.Name + "は仲間を呼んだ\n";
-                        text += CallEnemyNo0 (EnemyData.EnemyName.DecomposedLady);
+                        text += CallEnemy (EnemyData.EnemyName.DecomposedLady);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -835,7 +835,7 @@ namespace Moe_Dun.Game
                     if (rand.Next (0, 101) < 30)
                     {
                         text = enemy.Name + "は仲間を呼んだ\n";
-                        text += CallEnemyNo1 ();
+                        text += CallFloorEnemy ();
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -853,7 +853,7 @@ namespace Moe_Dun.Game
                 case EnemyData.EnemyName.HighThirf:
                     if (rand.Next (0, 101) < 40)
                     {
-                        text = ItemStealNo1 (enemy);
+                        text = ItemStealAny (enemy);
                     }
                     else
                         text = EnemyNormalAttack (enemy);
@@ -1015,7 +1015,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string ItemStealNo0 (CharacterState enemy)
+        string ItemStealUnequipped (CharacterState enemy)
         {
             string text = "";
             ItemState item = null;
@@ -1045,7 +1045,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string ItemStealNo1 (CharacterState enemy)
+        string ItemStealAny (CharacterState enemy)
         {
             string text = "";
             ItemState item = null;
@@ -1091,7 +1091,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string EnemyHealSkillNo0 (CharacterState enemy)
+        string EnemyHealSkillSelf (CharacterState enemy)
         {
             string text = "";
             enemy.NowHP = enemy.MaxHP;
@@ -1105,7 +1105,7 @@ namespace Moe_Dun.Game
         /// </summary>
         /// <param name="enemy"></param>
         /// <returns></returns>
-        string EnemyHealSkillNo1 (CharacterState enemy)
+        string EnemyHealSkillOne (CharacterState enemy)
         {
             List<int> healList = new List<int>();
             var enemies = CharacterState.EnemyArray;
@@ -1145,7 +1145,7 @@ namespace Moe_Dun.Game
         /// （のっぺらお化け版）仲間１人を呼ぶ
         /// </summary>
         /// <returns></returns>
-        string CallEnemyNo0 (EnemyData.EnemyName enemyID)
+        string CallEnemy (EnemyData.EnemyName enemyID)
         {
             List<int> nullPlace = new List<int>();
             var enemies = CharacterState.EnemyArray;
@@ -1170,7 +1170,7 @@ namespace Moe_Dun.Game
         /// （霧野郎版）仲間１人を呼ぶ
         /// </summary>
         /// <returns></returns>
-        string CallEnemyNo1 ()
+        string CallFloorEnemy ()
         {
             List<int> nullPlace = new List<int>();
             var enemies = CharacterState.EnemyArray;
