@@ -1488,10 +1488,10 @@ namespace Moe_Dun.Game
         {
             if (CheckItemListSelect ())
             {
-                bool damage = false;
+                bool check = false;
                 CharacterState targetEnemy = SelectTargetEnemy ();
-                scene.MessageBoard.Text = GetItemListSelectItem().UseAction(ref damage, targetEnemy);
-                if (damage)
+                scene.MessageBoard.Text = GetItemListSelectItem().UseAction(ref check, targetEnemy);
+                if (check)
                     PlayerTurnEnd ();
             }
         }
@@ -1502,9 +1502,9 @@ namespace Moe_Dun.Game
         {
             if (CheckItemListSelect ())
             {
-                bool use = false;
-                scene.MessageBoard.Text = GetItemListSelectItem().DeleteAction(ref use);
-                if(use)
+                bool check = false;
+                scene.MessageBoard.Text = GetItemListSelectItem().DeleteAction(ref check);
+                if(check)
                     PlayerTurnEnd ();
             }
         }
@@ -1515,10 +1515,10 @@ namespace Moe_Dun.Game
         {
             if (CheckItemListSelect ())
             {
-                bool damage = false;
+                bool check = false;
                 CharacterState targetEnemy = SelectTargetEnemy ();
-                scene.MessageBoard.Text = GetItemListSelectItem().ThrowAction(ref damage, targetEnemy);
-                if(damage)
+                scene.MessageBoard.Text = GetItemListSelectItem().ThrowAction(ref check, targetEnemy);
+                if(check)
                     PlayerTurnEnd ();
             }
         }
